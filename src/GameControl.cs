@@ -6,14 +6,20 @@ using System.IO;
 
 [System.Serializable]
 public class ProgressBoolsDictonary : SerializableDictionary<string, bool> {
+	public ProgressBoolsDictonary () {}
+	protected ProgressBoolsDictonary (SerializationInfo info, StreamingContext context) : base (info, context) {}
 }
 
 [System.Serializable]
 public class ProgressIntegersDictonary : SerializableDictionary<string, int> {
+	public ProgressIntegersDictonary () {}
+	protected ProgressIntegersDictonary (SerializationInfo info, StreamingContext context) : base (info, context) {}
 }
 
 [System.Serializable]
 public class ContainerStatusDictonary : SerializableDictionary<string, bool> {
+	public ContainerStatusDictonary () {}
+	protected ContainerStatusDictonary (SerializationInfo info, StreamingContext context) : base (info, context) {}
 }
 
 // Only lets the save-data dictionaries and their plain contents be read back.

@@ -1,0 +1,6 @@
+/// <summary>
+/// The value type of VitalDictionary.
+/// </summary>
+[System.Serializable]
+public class Vital {
+}
