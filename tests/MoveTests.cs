@@ -113,6 +113,7 @@ public class MoveTests : SceneTest {
 		Scene.Gaze (item.SetGazedAt, 1.9f);
 		Assert.Equal (new Vector3 (0, 1, 0), player.transform.position);
 
+		Engine.Frame ();
 		Scene.Gaze (item.SetGazedAt, 2.1f);
 		Engine.Run (9);
 		Assert.Equal (new Vector3 (-2.8f, 6.2f, 4.2f), player.transform.position);
