@@ -73,7 +73,7 @@ namespace UnityEngine {
 				return;
 			}
 			List<Transform> tree = go.transform.Subtree ().ToList ();
-			go.transform.SetParent (null);
+			go.transform.parent = null;
 			foreach (Transform t in tree) {
 				t.gameObject.destroyed = true;
 				foreach (Component c in t.gameObject.components) {
