@@ -52,6 +52,7 @@ namespace UnityEngine {
 
 		public void SetBool (string name, bool value) { parameters [name] = value; }
 		public void SetTrigger (string name) { parameters [name] = true; }
+		public void ResetTrigger (string name) { parameters.Remove (name); }
 		public void SetFloat (string name, float value) { parameters [name] = value; }
 		public bool GetBool (string name) { return parameters.TryGetValue (name, out object v) && (bool)v; }
 		public float GetFloat (string name) { return parameters.TryGetValue (name, out object v) ? (float)v : 0; }
