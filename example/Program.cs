@@ -23,7 +23,7 @@ Engine.Run (5);
 Console.WriteLine ("Player moved to " + player.transform.position);
 Scene.Gaze (chest.SetGazedAt, 3.1f);
 Engine.Run (3);
-Console.WriteLine ("Gold credited: " + GameControl.control.progressIntegers ["Gold"]);
+Console.WriteLine ("Gold: " + GameControl.control.progressIntegers ["Gold"]);
 foreach (string file in Directory.GetFiles (Application.persistentDataPath, "cbvr42*.dat")) {
 	Console.WriteLine ("Saved " + file);
 }

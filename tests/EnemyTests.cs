@@ -47,6 +47,15 @@ public class EnemyTests : SceneTest {
 		return enemy;
 	}
 
+	// The enemy built after the first frames, with the player walked into its trigger.
+	T Engage<T> (int progress, bool shield, int enemyType, params int[] hitboxTypes) where T : MonoBehaviour, new() {
+		Build (progress, shield);
+		T enemy = Enemy<T> (enemyType, hitboxTypes);
+		Engine.Frame ();
+		Enter (enemy);
+		return enemy;
+	}
+
 	static void Set (object target, string field, object value) { target.GetType ().GetField (field)?.SetValue (target, value); }
 
 	// Walks the player into the enemy's trigger and lets it run along its 4.47 units of waypoints at 3 a second.
@@ -78,10 +87,7 @@ public class EnemyTests : SceneTest {
 
 	[Fact]
 	public void TheWarriorRunsAtThePlayerWhoBlocksItsSliceThenBashesIt () {
-		Build (1, true);
-		enemySkeletonWarrior warrior = Enemy<enemySkeletonWarrior> (0, 0, 1, 0, 1);
-		Engine.Frame ();
-		Enter (warrior);
+		enemySkeletonWarrior warrior = Engage<enemySkeletonWarrior> (1, true, 0, 0, 1, 0, 1);
 		Assert.False (player.masterParentWaypoint.activeSelf);
 		Assert.True (warrior.GetComponent<Animator> ().GetBool ("AttackSlice"));
 		Scene.Gaze (warrior.hitbox1.GetComponent<EnemyHitbox> ().SetGazedAt, 0.04f);
@@ -103,10 +109,7 @@ public class EnemyTests : SceneTest {
 
 	[Fact]
 	public void WithoutTheShieldTheHitboxesSwitchOffAndAHitKillsThePlayerThenTheWarriorResets () {
-		Build (1, false);
-		enemySkeletonWarrior warrior = Enemy<enemySkeletonWarrior> (0, 0, 1, 0, 1);
-		Engine.Frame ();
-		Enter (warrior);
+		enemySkeletonWarrior warrior = Engage<enemySkeletonWarrior> (1, false, 0, 0, 1, 0, 1);
 		Assert.False (warrior.hitbox1.activeSelf);
 
 		warrior.gameObject.SendMessage ("SwordHittingShieldEffect");
@@ -137,10 +140,7 @@ public class EnemyTests : SceneTest {
 
 	[Fact]
 	public void TheArchersArrowKillsAPlayerWhoStaysWhereItWasAimed () {
-		Build (2, false);
-		enemySkeletonArcher archer = Enemy<enemySkeletonArcher> (1, 1, 1, 1, 1);
-		Engine.Frame ();
-		Enter (archer);
+		enemySkeletonArcher archer = Engage<enemySkeletonArcher> (2, false, 1, 1, 1, 1, 1);
 		Animator animator = archer.GetComponent<Animator> ();
 		Assert.True (animator.GetBool ("FireBow"));
 
@@ -164,10 +164,7 @@ public class EnemyTests : SceneTest {
 
 	[Fact]
 	public void TheShieldStopsAnArrowAndABashKillsTheArcher () {
-		Build (2, true);
-		enemySkeletonArcher archer = Enemy<enemySkeletonArcher> (1, 1, 1, 1, 1);
-		Engine.Frame ();
-		Enter (archer);
+		enemySkeletonArcher archer = Engage<enemySkeletonArcher> (2, true, 1, 1, 1, 1, 1);
 		player.EquipPlayerShield ();
 		ShieldScript shield = Camera.main.transform.parent.GetChild (4).GetComponent<ShieldScript> ();
 		shield.arrowHitShieldClip = new AudioClip ();

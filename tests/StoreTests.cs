@@ -4,6 +4,8 @@ using Xunit;
 
 public class StoreTests : SceneTest {
 	StoreScript store;
+	MoveController player;
+	(StoreItem item, MenuItemPrice price, MenuItemYesNo yes) shield, sword;
 
 	// A store trigger 6 units ahead of the player, with the gold text and the bag icon.
 	void Store () {
@@ -57,16 +59,21 @@ public class StoreTests : SceneTest {
 		return Time.time - start;
 	}
 
-	[Fact]
-	public void EnteringShowsTheGoldAndTheLabelsOfUnownedItemsAndLeavingHidesThem () {
-		Scene.Control (1, 30).inventoryBools ["Sword"] = true;
-		MoveController player = Player ();
+	// The player, with 30 gold, away from a store that sells the shield for 25 and the sword for 50.
+	void Build (bool swordOwned) {
+		Scene.Control (1, 30).inventoryBools ["Sword"] = swordOwned;
+		player = Player ();
 		Store ();
-		var shield = Item ("Shield", 25, -0.5f);
-		var sword = Item ("Sword", 50, 0.5f);
+		shield = Item ("Shield", 25, -0.5f);
+		sword = Item ("Sword", 50, 0.5f);
 		store.itemNameObjectL = shield.price.gameObject;
 		store.itemNameObjectR = sword.price.gameObject;
 		Engine.Frame ();
+	}
+
+	[Fact]
+	public void EnteringShowsTheGoldAndTheLabelsOfUnownedItemsAndLeavingHidesThem () {
+		Build (true);
 		Assert.False (store.textPlayerCoinTotal.activeSelf || shield.price.gameObject.activeSelf);
 
 		player.transform.position = new Vector3 (0, 1, 6);
@@ -83,14 +90,7 @@ public class StoreTests : SceneTest {
 
 	[Fact]
 	public void GazingAtYesBuysAnAffordableItemThatFliesToTheFaceThenTheBag () {
-		Scene.Control (1, 30);
-		MoveController player = Player ();
-		Store ();
-		var shield = Item ("Shield", 25, -0.5f);
-		var sword = Item ("Sword", 50, 0.5f);
-		store.itemNameObjectL = shield.price.gameObject;
-		store.itemNameObjectR = sword.price.gameObject;
-		Engine.Frame ();
+		Build (false);
 		player.transform.position = new Vector3 (0, 1, 6);
 		Engine.Frame ();
 

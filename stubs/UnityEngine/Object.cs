@@ -29,9 +29,11 @@ namespace UnityEngine {
 			}
 		}
 		public static void DestroyObject (Object obj) { Destroy (obj); }
+
 		public static T[] FindObjectsOfType<T> () where T : Object {
 			return Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ().ToArray ();
 		}
+
 		public static void DontDestroyOnLoad (Object target) { Owner (target).transform.root.gameObject.persistent = true; }
 
 		/// <summary>Copies the object, its children and its components' fields (references within the copied
