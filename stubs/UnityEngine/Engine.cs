@@ -21,7 +21,7 @@ namespace UnityEngine {
 		public static void Frame () {
 			frame++;
 			Time.time = (float)(frame * (double)Time.deltaTime);
-			foreach (MonoBehaviour b in Behaviours ().Where (b => !b.started)) {
+			foreach (MonoBehaviour b in Behaviours ()) {
 				if (b.live && !b.started) {
 					b.started = true;
 					Call (b, "Start", null);
