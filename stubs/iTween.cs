@@ -49,7 +49,6 @@ public class iTween : MonoBehaviour {
 
 	void Begin () {
 		running = true;
-		startTime = Time.time;
 		if (kind == "color") {
 			tinted = GetComponent<Renderer> ();
 			fromColor = tinted != null ? tinted.material.color : Color.clear;
@@ -71,12 +70,9 @@ public class iTween : MonoBehaviour {
 				return;
 			}
 			Begin ();
-			if (delay > 0) {
-				return;
-			}
-			startTime -= Time.deltaTime;
 		}
-		float t = time <= 0 ? 1 : Math.Min (1, (Time.time - startTime) / time);
+		// Timed from the end of the delay after the tween was asked for.
+		float t = time <= 0 ? 1 : Math.Max (0, Math.Min (1, (Time.time - startTime - delay) / time));
 		if (t > 1 - 1e-4f) {
 			t = 1;
 		}
