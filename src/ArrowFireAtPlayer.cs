@@ -22,6 +22,7 @@ public class ArrowFireAtPlayer : MonoBehaviour {
 		if(Vector3.Distance(player.position, originalPlayerLocation) < 0.5f){
 			playerMoveController.PlayedDiedEvent();
 			GetComponentInParent<enemySkeletonArcher>().bShouldAttack = false;
+			GetComponentInParent<enemySkeletonArcher>().StartCoroutine("ResetEnemy");
 		}
 		DestroySelf();
 	}

@@ -32,10 +32,11 @@ public class InteractItem : MonoBehaviour {
         {
             outlineObject.SetActive(true);
             collectTimer -= Time.deltaTime;
-            // The timer only drops while the item is gazed at inside the trigger. Looking away or
-            // leaving resets it to 2 s, so the gaze must be unbroken.
+            // The timer only drops while the item is gazed at inside the trigger. Looking away,
+            // leaving or firing resets it to 2 s, so the gaze must be unbroken.
             if (collectTimer < 0)
             {
+                collectTimer = 2f;
                 // itemName picks the action. Any other name, including the default "Error", does
                 // nothing when the timer runs out.
                 if (itemName == "Chair") // When this item is clicked, move player to a new chair position

@@ -209,9 +209,9 @@ public class MoveController : MonoBehaviour {
 
 	public void MovePlayerToSavedWaypoint ()
 	{
-		// Unlike MovePlayerTo, no moveOffset is added here, and the screen clears only once this
+		// Like MovePlayerTo, moveOffset is added here; the screen clears only once this
 		// zero-time move completes.
-		iTween.MoveTo (gameObject, iTween.Hash ("position", newWaypoint.transform.position, "time", 0, "oncomplete", "FadeScreenToClear",  "oncompletetarget", gameObject));
+		iTween.MoveTo (gameObject, iTween.Hash ("position", newWaypoint.transform.position + moveOffset, "time", 0, "oncomplete", "FadeScreenToClear",  "oncompletetarget", gameObject));
 		EnableWaypoints ();
 	}
 

@@ -41,8 +41,8 @@ public class StoreItem : MonoBehaviour
 			if (buyYes.activeSelf == true) 
 			{
 				buyYes.SetActive (false);
-				// Only the "Shield" flag is checked here, even for other items.
-				if (GameControl.control.inventoryBools ["Shield"] == false) {
+				// This item's own flag, under its object's name, is checked.
+				if (GameControl.control.inventoryBools [gameObject.name] == false) {
 					buyPriceObject.SetActive (true);
 				}
 			}

@@ -160,6 +160,10 @@ public class EnemyTests : SceneTest {
 		Engine.Run (1.04f);
 		Assert.True (hud.GetBool ("FadeScreenBlack"));
 		Assert.False (archer.bShouldAttack);
+		// It resets as after a sword kill, so walking back in starts the fight again.
+		Engine.Run (5);
+		Enter (archer);
+		Assert.True (archer.bShouldAttack);
 	}
 
 	[Fact]

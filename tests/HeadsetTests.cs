@@ -63,7 +63,9 @@ public class HeadsetTests : SceneTest {
 		Assert.False (vrRoom.activeSelf || player.GetComponent<AudioSource> ().isPlaying);
 		Engine.Run (5.9f);
 		Assert.False (headset.GetComponent<BoxCollider> ().enabled);
-		Engine.Run (0.1f);
+		// A glance as it becomes selectable again does not take it: a second login needs a full gaze.
+		Scene.Gaze (headset.SetGazedAt, 0.1f);
+		Engine.Frame ();
 		Assert.Equal (new Vector3 (-3.25f, 5.37f, 4.63f), headset.transform.position);
 		Assert.Equal (new Vector3 (0, 40, 0), headset.transform.eulerAngles);
 		Assert.True (headset.GetComponent<BoxCollider> ().enabled);

@@ -94,7 +94,7 @@ public class MoveTests : SceneTest {
 		Assert.Equal (0.85f, player.transform.position.y, 2);
 		Assert.False (hud.GetBool ("FadeScreenClear"));
 		Engine.Run (1.1f);
-		Assert.Equal (new Vector3 (3, 0, 0), player.transform.position);
+		Assert.Equal (new Vector3 (3, 1, 0), player.transform.position);
 		Assert.True (player.masterParentWaypoint.activeSelf);
 		Assert.True (home.activeSelf && far.activeSelf);
 		Assert.True (hud.GetBool ("FadeScreenClear"));

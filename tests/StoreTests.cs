@@ -122,5 +122,11 @@ public class StoreTests : SceneTest {
 		Engine.Run (1.1f);
 		Assert.True (shield.item == null);
 		Assert.Equal (store.storeBagIconObject.transform.position, shield.item.transform.position);
+
+		// With the shield owned, the sword's price still comes back when its Yes is looked away from.
+		Choose (sword.price, sword.yes);
+		sword.yes.SetGazedAt (false);
+		Engine.Frame ();
+		Assert.True (sword.price.gameObject.activeSelf);
 	}
 }
