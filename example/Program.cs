@@ -70,12 +70,13 @@ public static class Scene {
 
 	public static WaypointScript Script (GameObject waypoint) { return waypoint.transform.GetChild (0).GetComponent<WaypointScript> (); }
 
-	/// <summary>The player rig: child 0 is the head, holding the main camera, the HUD, the bag, the "+N" text
+	/// <summary>The player rig, with its Rigidbody: child 0 is the head, holding the main camera, the HUD, the bag, the "+N" text
 	/// and, as child 4, the shield with its block and attack particles; child 1 is the portal fade box.</summary>
 	public static MoveController Player (GameObject masterWaypoint, params GameObject[] saveableWaypoints) {
 		GameObject player = Add ("Player", null, Vector3.zero, false);
 		player.tag = "Player";
 		player.AddComponent<BoxCollider> ();
+		player.AddComponent<Rigidbody> ();
 		player.AddComponent<AudioSource> ();
 		GameObject head = Add ("Head", player.transform, Vector3.zero);
 		Add ("Camera", head.transform, Vector3.zero).AddComponent<Camera> ().tag = "MainCamera";

@@ -1,14 +1,18 @@
 // Stand-in for the iTween tween library, which no registry serves. Each call adds an iTween component to
 // the tweened object, so the engine's frames drive it and it stops with its object. Keys are read with
-// their case ignored; the end value is set exactly, then oncomplete is sent.
+// their case ignored; the end value is set exactly, then oncomplete is sent. A tween's clock runs only in the
+// frames when its object is active. When it begins, after its delay, it stops the other begun tweens of its
+// kind (move, rotate, scale, colour) on its object.
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
 	string kind;
 	Hashtable args;
-	float startTime, delay, time;
+	float delay, time;
+	int frames;
 	bool running;
 	Vector3 from, to;
 	Color fromColor, toColor;
@@ -38,7 +42,6 @@ public class iTween : MonoBehaviour {
 			tween.args [((string)e.Key).ToLowerInvariant ()] = e.Value;
 		}
 		tween.delay = tween.Number ("delay", 0);
-		tween.startTime = Time.time;
 	}
 
 	float Number (string key, float otherwise) { return args.ContainsKey (key) ? Convert.ToSingle (args [key]) : otherwise; }
@@ -47,8 +50,21 @@ public class iTween : MonoBehaviour {
 
 	bool Local { get { return args.ContainsKey ("islocal") && (bool)args ["islocal"]; } }
 
+	string Group { get { return kind == "amount" ? "position" : kind; } }
+
+	// As the engine starts new scripts before any Update, a tween without delay begins before the one it stops
+	// can run on.
+	void Start () {
+		if (delay < 1e-4f) {
+			Begin ();
+		}
+	}
+
 	void Begin () {
 		running = true;
+		foreach (iTween other in gameObject.components.OfType<iTween> ().Where (o => o != this && o.running && o.Group == Group).ToList ()) {
+			Destroy (other);
+		}
 		if (kind == "color") {
 			tinted = GetComponent<Renderer> ();
 			fromColor = tinted != null ? tinted.material.color : Color.clear;
@@ -65,14 +81,15 @@ public class iTween : MonoBehaviour {
 	}
 
 	void Update () {
+		float elapsed = ++frames * Time.deltaTime;
 		if (!running) {
-			if (Time.time - startTime < delay - 1e-4f) {
+			if (elapsed < delay - 1e-4f) {
 				return;
 			}
 			Begin ();
 		}
-		// Timed from the end of the delay after the tween was asked for.
-		float t = time <= 0 ? 1 : Math.Max (0, Math.Min (1, (Time.time - startTime - delay) / time));
+		// Timed from the end of the delay, in the frames that the tween has run.
+		float t = time <= 0 ? 1 : Math.Max (0, Math.Min (1, (elapsed - delay) / time));
 		if (t > 1 - 1e-4f) {
 			t = 1;
 		}

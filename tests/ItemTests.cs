@@ -15,6 +15,12 @@ public class ItemTests : SceneTest {
 		chest.searchClip = new AudioClip ();
 		AudioSource audio = chest.GetComponent<AudioSource> ();
 		Animator lid = chest.ContainerTop.GetComponent<Animator> ();
+		// A crate in its trigger, with the player away, does not let a gaze open it.
+		Scene.Add ("Crate", null, new Vector3 (1, 1, 0)).AddComponent<BoxCollider> ();
+		player.transform.position = new Vector3 (20, 1, 0);
+		Scene.Gaze (chest.SetGazedAt, 3.1f);
+		Assert.False (lid.GetBool ("ContainerOpen"));
+		player.transform.position = new Vector3 (0, 1, 0);
 		Scene.Gaze (chest.SetGazedAt, 2.9f);
 		Engine.Frame ();
 		Scene.Gaze (chest.SetGazedAt, 2.9f);

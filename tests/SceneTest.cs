@@ -20,14 +20,12 @@ public abstract class SceneTest : IDisposable {
 
 	protected static string SaveFile (string name) { return Path.Combine (Application.persistentDataPath, "cbvr42" + name + ".dat"); }
 
-	/// <summary>The player rig at a waypoint at the origin, after its first frames. That waypoint is then
-	/// hidden, as after a move, so that its collider meets no trigger.</summary>
+	/// <summary>The player rig at a waypoint at the origin, after its first frames.</summary>
 	protected static MoveController Player () {
 		var waypoints = new GameObject ("Waypoints");
 		GameObject start = Scene.Waypoint (waypoints.transform, Vector3.zero);
 		MoveController player = Scene.Player (waypoints, start);
 		Engine.Run (0.04f);
-		start.SetActive (false);
 		return player;
 	}
 

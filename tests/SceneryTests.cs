@@ -5,11 +5,12 @@ public class SceneryTests : SceneTest {
 	static readonly Vector3 away = new Vector3 (0, 100, 0);
 	GameObject body;
 
-	// A body with a unit box collider, out of every trigger.
+	// A body with a unit box collider and a Rigidbody, out of every trigger.
 	void Body (string tag) {
 		body = Scene.Add ("Body", null, away);
 		body.tag = tag;
 		body.AddComponent<BoxCollider> ();
+		body.AddComponent<Rigidbody> ();
 	}
 
 	// Moves the body to the offset from the trigger, or away, and runs a frame.
@@ -127,6 +128,16 @@ public class SceneryTests : SceneTest {
 		Assert.Equal (Color.clear, material.color);
 		Engine.Run (0.5f);
 		Assert.Equal (Color.white, material.color);
+		// Hidden and shown again, it runs one pulse, restarted at the show.
+		for (int i = 0; i < 5; i++) {
+			outline.SetActive (false);
+			Engine.Run (0.36f);
+			outline.SetActive (true);
+			Engine.Run (0.1f);
+		}
+		Engine.Run (0.4f);
+		Assert.Equal (Color.clear, material.color);
+		Assert.Single (Object.FindObjectsOfType<iTween> ());
 
 		FPSDisplay fps = new GameObject ("FPS").AddComponent<FPSDisplay> ();
 		fps.fpsText = fps.gameObject.AddComponent<TextMesh> ();

@@ -98,6 +98,10 @@ namespace UnityEngine {
 		}
 	}
 
+	/// <summary>Marks what moves: colliders on its object or its children take part in triggers.</summary>
+	public class Rigidbody : Component {
+	}
+
 	/// <summary>Bounds are axis-aligned boxes around the object's position: rotation and scale are not
 	/// applied.</summary>
 	public abstract class Collider : Component {

@@ -116,14 +116,16 @@ namespace UnityEngine {
 			}
 		}
 
-		// Each pair of enabled colliders on active objects, one a trigger, whose bounds overlap.
+		// Each pair of enabled colliders on active objects, one a trigger and one under a Rigidbody, whose bounds
+		// overlap.
 		static void Triggers () {
 			List<Collider> colliders = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<Collider> ().Where (c => c.enabled).ToList ();
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders [i], b = colliders [j];
-					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps (b)) {
+					if ((a.isTrigger || b.isTrigger) && (a.GetComponentInParent<Rigidbody> () != null || b.GetComponentInParent<Rigidbody> () != null)
+						&& a.gameObject != b.gameObject && a.Overlaps (b)) {
 						now.Add ((a, b));
 					}
 				}
