@@ -120,12 +120,12 @@ namespace UnityEngine {
 		// overlap.
 		static void Triggers () {
 			List<Collider> colliders = objects.Where (g => g.activeInHierarchy).SelectMany (g => g.components).OfType<Collider> ().Where (c => c.enabled).ToList ();
+			var moving = new HashSet<Collider> (colliders.Where (c => c.GetComponentInParent<Rigidbody> () != null));
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < colliders.Count; i++) {
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider a = colliders [i], b = colliders [j];
-					if ((a.isTrigger || b.isTrigger) && (a.GetComponentInParent<Rigidbody> () != null || b.GetComponentInParent<Rigidbody> () != null)
-						&& a.gameObject != b.gameObject && a.Overlaps (b)) {
+					if ((a.isTrigger || b.isTrigger) && (moving.Contains (a) || moving.Contains (b)) && a.gameObject != b.gameObject && a.Overlaps (b)) {
 						now.Add ((a, b));
 					}
 				}
