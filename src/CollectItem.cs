@@ -10,16 +10,18 @@ public class CollectItem : MonoBehaviour
 	bool isLookedAt;
 	public string itemName = "Error";
 	public float collectTimer = 3f;
+	float collectTime;
 	public Vector3 moveOffset = new Vector3 (0f, 0.3f, 0f);
 
 
 	void Start () {
 		myCollider = GetComponent<BoxCollider> ();
+		collectTime = collectTimer;
 		playerInventoryController = Camera.main.transform.GetComponentInParent<InventoryController>();
 	}
 	/// <summary>
-	/// Counts down only while a collider stays in this trigger and the item is gazed at. Three
-	/// seconds of steady gaze collects it.
+	/// Counts down only while a collider stays in this trigger and the item is gazed at. A steady
+	/// gaze for the set collectTimer, three seconds by default, collects it.
 	/// </summary>
 	void OnTriggerStay () {
 		if (isLookedAt) {
@@ -29,9 +31,9 @@ public class CollectItem : MonoBehaviour
 				CollectedItemEvent ();
 			}
 		}else{
-			// Looking away restarts the full three seconds.
+			// Looking away restarts the full collect time.
 			outlineObject.SetActive (false);
-			collectTimer = 3f;
+			collectTimer = collectTime;
 		}
 	}
 	void CollectedItemEvent(){

@@ -115,27 +115,27 @@ public class GameControl : MonoBehaviour {
 	}
 	/// <summary>
 	/// Only dictionaries whose file exists are replaced. When a file is missing, that dictionary
-	/// keeps its current values.
+	/// keeps its current values. A file is closed even when it is refused.
 	/// </summary>
 	public void Load () {
 		if (File.Exists (Application.persistentDataPath + "/cbvr42IB.dat")) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveDataBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + "/cbvr42IB.dat", FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + "/cbvr42IB.dat", FileMode.Open);
 			inventoryBools = (ProgressBoolsDictonary)bf.Deserialize (file);
 			file.Close ();
 		}
 		if (File.Exists (Application.persistentDataPath + "/cbvr42CS.dat")) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveDataBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + "/cbvr42CS.dat", FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + "/cbvr42CS.dat", FileMode.Open);
 			containerStatus = (ContainerStatusDictonary)bf.Deserialize (file);
 			file.Close ();
 		}
 		if (File.Exists (Application.persistentDataPath + "/cbvr42PI.dat")) {
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveDataBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + "/cbvr42PI.dat", FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + "/cbvr42PI.dat", FileMode.Open);
 			progressIntegers = (ProgressIntegersDictonary)bf.Deserialize (file);
 			file.Close ();
 		}

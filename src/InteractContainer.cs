@@ -130,7 +130,7 @@ public class InteractContainer : MonoBehaviour
         {
             coinCountdown--;
 
-            GameObject coin = Instantiate(coinPrefab, transform.position + coinSpawnOffset, new Quaternion(0, 0, 0, 0)) as GameObject;
+            GameObject coin = Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity) as GameObject;
             StartCoroutine(SpawnCoins());
         }
         else if (coinCountdown == 0)

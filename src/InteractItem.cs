@@ -12,6 +12,7 @@ public class InteractItem : MonoBehaviour {
 
     public string itemName = "Error";
     public float collectTimer = 2;
+    float collectTime;
     public Vector3 moveOffset = new Vector3(0, 0.3f, 0);
     public GameObject waypointToEnable;
 
@@ -19,6 +20,7 @@ public class InteractItem : MonoBehaviour {
     {
 
         myCollider = GetComponent<BoxCollider>();
+        collectTime = collectTimer;
         playerInventoryController = Camera.main.transform.GetComponentInParent<InventoryController>();
         playerMoveController = Camera.main.transform.GetComponentInParent<MoveController>();
     }
@@ -33,10 +35,10 @@ public class InteractItem : MonoBehaviour {
             outlineObject.SetActive(true);
             collectTimer -= Time.deltaTime;
             // The timer only drops while the item is gazed at inside the trigger. Looking away,
-            // leaving or firing resets it to 2 s, so the gaze must be unbroken.
+            // leaving or firing resets it to the set time, so the gaze must be unbroken.
             if (collectTimer < 0)
             {
-                collectTimer = 2f;
+                collectTimer = collectTime;
                 // itemName picks the action. Any other name, including the default "Error", does
                 // nothing when the timer runs out.
                 if (itemName == "Chair") // When this item is clicked, move player to a new chair position
@@ -60,14 +62,14 @@ public class InteractItem : MonoBehaviour {
         else
         {
             outlineObject.SetActive(false);
-            collectTimer = 2f;
+            collectTimer = collectTime;
         }
     }
     void OnTriggerExit()
     {
         gameObject.layer = 0;
         outlineObject.SetActive(false);
-        collectTimer = 2f;
+        collectTimer = collectTime;
     }
     void CollectedItemEvent()
     {

@@ -83,9 +83,8 @@ public class StoreItem : MonoBehaviour
 		parentAudio.Play ();
 
 		iTween.MoveTo (gameObject, iTween.Hash ("position", playerBagIcon.transform.position, "time", 1, "oncomplete", "DestroySelf"));
-		// Scaling runs 2 seconds but the move destroys the object after 1, so it vanishes at about
-		// half size.
-		iTween.ScaleTo (gameObject, new Vector3 (0, 0, 0), 2);
+		// Scaling runs as long as the move, so the object has shrunk away when it is destroyed.
+		iTween.ScaleTo (gameObject, new Vector3 (0, 0, 0), 1);
 	}
 	
 	void DestroySelf ()

@@ -21,11 +21,10 @@ public class TriggerStayMeshOn : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// This has no collider parameter, so any collider staying inside re-shows the mesh, not only
-	/// the player.
+	/// Only the player staying inside re-shows the mesh.
 	/// </summary>
-	void OnTriggerStay() {
-		if(!meshToTrigger.activeSelf) {
+	void OnTriggerStay(Collider other) {
+		if(other.gameObject.tag == "Player" && !meshToTrigger.activeSelf) {
 		meshToTrigger.SetActive(true);
 		}
 	}

@@ -29,8 +29,7 @@ public class SaveTests : SceneTest {
 
 	[Fact]
 	public void ASaveFileHoldingAnotherTypeIsRefused () {
-		// A type outside the listed ones, then a listed generic with an argument outside them. Load leaves
-		// a refused file open, so each case writes its own file.
+		// A type outside the listed ones, then a listed generic with an argument outside them.
 		var cases = new Dictionary<string, object> { { "IB", new ArrayList { 1 } }, { "CS", new List<ArrayList> () } };
 		foreach (var other in cases) {
 			using (FileStream file = File.Create (SaveFile (other.Key))) {
