@@ -20,7 +20,7 @@ public class ArrowFireAtPlayer : MonoBehaviour {
 	void MoveCompleteEvent(){
 		// It is a hit only if the player is still within 0.5 units of that spot.
 		if(Vector3.Distance(player.position, originalPlayerLocation) < 0.5f){
-			playerMoveController.PlayedDiedEvent();
+			playerMoveController.PlayerDiedEvent();
 			GetComponentInParent<enemySkeletonArcher>().bShouldAttack = false;
 			GetComponentInParent<enemySkeletonArcher>().StartCoroutine("ResetEnemy");
 		}

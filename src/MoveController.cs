@@ -169,7 +169,7 @@ public class MoveController : MonoBehaviour {
 	/// Sinks the player 0.3 units over 2 seconds while the screen fades, then the oncomplete
 	/// callback teleports to the saved waypoint.
 	/// </summary>
-	public void PlayedDiedEvent ()
+	public void PlayerDiedEvent ()
 	{
 		shieldAnim.SetBool ("ShieldEquipped", false);
 

@@ -265,7 +265,7 @@ public class enemySkeletonArcher : MonoBehaviour {
 		bShouldAttack = false;
 		yield return new WaitForSeconds(0.4f);
 
-		playerMoveController.PlayedDiedEvent();
+		playerMoveController.PlayerDiedEvent();
 
 		if(nearbyMeshTrigger != null)
 		{

@@ -237,7 +237,7 @@ public class enemySkeletonWarrior : MonoBehaviour {
 		bShouldAttack = false;
 		yield return new WaitForSeconds(0.4f);
 
-		playerMoveController.PlayedDiedEvent();
+		playerMoveController.PlayerDiedEvent();
 
 		if(nearbyMeshTrigger != null)
 		{

@@ -87,7 +87,7 @@ public class MoveTests : SceneTest {
 		Scene.Gaze (Scene.Script (far).SetGazedAt, 1.6f);
 		Engine.Run (4.5f);
 		player.DisableWaypoints ();
-		player.PlayedDiedEvent ();
+		player.PlayerDiedEvent ();
 		Animator hud = player.HUDCanvasObject.GetComponent<Animator> ();
 		Assert.True (hud.GetBool ("FadeScreenBlack"));
 		Engine.Run (1);
