@@ -11,7 +11,6 @@ public class FPSDisplay : MonoBehaviour
 		// showing 60.
 		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
 		float fps = 1.0f / deltaTime;
-		string text = string.Format ("{0:0.}", fps);
-		fpsText.text = text;
+		fpsText.text = string.Format ("{0:0.}", fps);
 	}
 }

@@ -130,7 +130,7 @@ public class InteractContainer : MonoBehaviour
         {
             coinCountdown--;
 
-            GameObject coin = Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity) as GameObject;
+            Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity);
             StartCoroutine(SpawnCoins());
         }
         else if (coinCountdown == 0)

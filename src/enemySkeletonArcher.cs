@@ -160,7 +160,7 @@ public class enemySkeletonArcher : MonoBehaviour {
 		if (bShouldAttack) {
 		
 			// The arrow is parented to the archer, so it moves with the archer.
-			GameObject arrow = Instantiate(arrowPrefab, arrowSpawnLoc.position, Quaternion.identity) as GameObject;
+			GameObject arrow = Instantiate(arrowPrefab, arrowSpawnLoc.position, Quaternion.identity);
 			arrow.transform.parent = this.gameObject.transform;
 
 
@@ -322,7 +322,7 @@ public class enemySkeletonArcher : MonoBehaviour {
 			
 			Debug.Log("Coin Count: "+coinCountdown);
 			coinCountdown--;
-			GameObject coin = Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity) as GameObject;
+			Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity);
 			StartCoroutine(SpawnCoins(0.3f));
 		}
 		else if (coinCountdown == 0) {

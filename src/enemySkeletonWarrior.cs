@@ -290,7 +290,7 @@ public class enemySkeletonWarrior : MonoBehaviour {
 
 			Debug.Log("Coin Count: "+coinCountdown);
 			coinCountdown--;
-			GameObject coin = Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity) as GameObject;
+			Instantiate(coinPrefab, transform.position + coinSpawnOffset, Quaternion.identity);
 			StartCoroutine(SpawnCoins(0.3f));
 		}
 		else if (coinCountdown == 0) {
