@@ -15,7 +15,7 @@ public class ArrowFireAtPlayer : MonoBehaviour {
 		transform.LookAt(player.position);
 		// Flies in one second to where the player stood at spawn. iTween calls MoveCompleteEvent
 		// by name on arrival, so renaming it breaks the callback.
-		iTween.MoveTo(gameObject, iTween.Hash("position", player.position + new Vector3(0f,0f,0f), "time", 1f, "easetype", "linear", "oncomplete", "MoveCompleteEvent"));
+		iTween.MoveTo(gameObject, iTween.Hash("position", player.position, "time", 1f, "easetype", "linear", "oncomplete", "MoveCompleteEvent"));
 	}
 	void MoveCompleteEvent(){
 		// It is a hit only if the player is still within 0.5 units of that spot.

@@ -74,7 +74,7 @@ public class InventoryController : MonoBehaviour {
         // The item shrinks over 2 s but moves in 1 s. Step three therefore starts sinking the bag
         // while the item is still at about half scale.
         iTween.MoveTo(item, iTween.Hash("position", playerBag.transform, "time", 1.0f, "easetype", "easeOutQuad", "oncomplete", "CollectItemStepThree", "oncompletetarget", gameObject));    
-        iTween.ScaleTo (item, new Vector3(0,0,0), 2);
+        iTween.ScaleTo (item, Vector3.zero, 2);
     }
 
 	void CollectItemStepThree ()

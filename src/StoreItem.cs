@@ -84,7 +84,7 @@ public class StoreItem : MonoBehaviour
 
 		iTween.MoveTo (gameObject, iTween.Hash ("position", playerBagIcon.transform.position, "time", 1, "oncomplete", "DestroySelf"));
 		// Scaling runs as long as the move, so the object has shrunk away when it is destroyed.
-		iTween.ScaleTo (gameObject, new Vector3 (0, 0, 0), 1);
+		iTween.ScaleTo (gameObject, Vector3.zero, 1);
 	}
 	
 	void DestroySelf ()

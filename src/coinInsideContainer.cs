@@ -20,7 +20,7 @@ public class coinInsideContainer : MonoBehaviour
 	{
 		myAudio.Play ();
 		iTween.MoveTo (gameObject, iTween.Hash ("position", player.position + new Vector3(0, -0.3f, 0), "time", 1, "oncomplete", "DestroySelf"));
-		iTween.ScaleTo (gameObject, new Vector3 (0, 0, 0), 1);
+		iTween.ScaleTo (gameObject, Vector3.zero, 1);
 	}
 	
 	void DestroySelf ()
